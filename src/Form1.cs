@@ -193,8 +193,8 @@ public class FileSplitter
 	}
 	private void Split(int q1, int q2)
 	{
-		string s1 = System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase;
-        s1 = s1.Substring(0, s1.LastIndexOf("\\")); /// <путь к папке с exe>
+		string s1 = System.Reflection.Assembly.GetExecutingAssembly().Location;
+        s1 = s1.Substring(0, s1.LastIndexOf(Path.DirectorySeparatorChar)); /// <путь к папке с exe>
 		DirectoryInfo dir = new DirectoryInfo(s1); // получили в папке
 		FileInfo [] fl = dir.GetFiles("*.*"); // выбрали все файлы
 		if(fl.Length == 0)
@@ -209,12 +209,12 @@ public class FileSplitter
 			// cut.
 			if(dec.Name.EndsWith(".exe") || dec.Length == 0) continue;
 			a = a+1;
-			string path = s1+"\\"+dec.Name;
+			string path = s1+Path.DirectorySeparatorChar+dec.Name;
 			FileStream fs = File.OpenRead(path);
 			byte [] ins = new byte[dec.Length];
 			fs.Read(ins, 0, (int)(dec.Length));
 			fs.Close();	
-			string path2 = s1+"\\Sec_"+dec.Name;
+			string path2 = s1+Path.DirectorySeparatorChar+"Sec_"+dec.Name;
 			// The old folder is removed first so pieces from an earlier, longer cut do not stay
 			// beside the new ones.
 			DirectoryInfo dir2 = new DirectoryInfo(path2);
@@ -228,14 +228,14 @@ public class FileSplitter
 			// left. With q2 = 2 only two pieces are cut, and 4 bytes are left.
 			for(j = 0; j < ins.Length-q1 && i1 < q2;)// цикл разреза файла
 			{
-				string path3 = path2+"\\"+ i1++ + "_" + dec.Name;
+				string path3 = path2+Path.DirectorySeparatorChar+ i1++ + "_" + dec.Name;
 				FileStream fw = File.OpenWrite(path3);
 				fw.Write(ins, j, q1);
 				fw.Close();
 				j += q1;
 			}
 			// запись остатка
-			FileStream fw2 = File.OpenWrite(path2+"\\"+ i1++ + "_" + dec.Name + "_");
+			FileStream fw2 = File.OpenWrite(path2+Path.DirectorySeparatorChar+ i1++ + "_" + dec.Name + "_");
 			fw2.Write(ins, j, ins.Length-j);
 			fw2.Flush();
 			fw2.Close();
@@ -264,9 +264,9 @@ public class FileJoiner
 {
 	public static void Join()
 	{
-		string s1 = System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase;
+		string s1 = System.Reflection.Assembly.GetExecutingAssembly().Location;
         string path;
-		path = s1.Substring(0, s1.LastIndexOf("\\"));// путь к папке
+		path = s1.Substring(0, s1.LastIndexOf(Path.DirectorySeparatorChar));// путь к папке
 		string [] fl = Directory.GetFiles(path,"*"), aS = new string [fl.Length];		// все файлы + файлы склейщики
 		int [] ar = new int [fl.Length];
 		int i, k = -1, l = -1, n1 = 0,
@@ -331,7 +331,7 @@ public class FileJoiner
 			Array.Copy(ins, 0, all, k = k + i, i = FileIO.lenFile(fl[l-1]));
 		}
 			//4 конечный файл и его название в сообщении
-		string fs = path +"\\"+ fl[0].Substring((fl[0]).IndexOf("_", two)+1);
+		string fs = path +Path.DirectorySeparatorChar+ fl[0].Substring((fl[0]).IndexOf("_", two)+1);
 		FileIO.write(fs, all);
 		string sq = GetPluralSuffix(n1);
         MessageBox.Show("Склеен"+((sq == "")?" ":"o ")+n1+" файл"+sq+".");
@@ -415,7 +415,7 @@ public class FileIO
 	{
 		string so = path;
 		int k = 0;
-		int po = path.LastIndexOf("\\");
+		int po = path.LastIndexOf(Path.DirectorySeparatorChar);
 		int pz = po;
 		return (int)(new DirectoryInfo(so.Substring(k,po))).GetFiles(path.Substring(pz+1))[0].Length;
     }

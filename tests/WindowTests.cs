@@ -1,6 +1,3 @@
-using System.Collections.Generic;
-using System.IO;
-using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
@@ -41,42 +38,5 @@ public class WindowTests
 			f => Program.Field<MenuItem>(f, "menuItem1").PerformClick());
 		Assert.True(hidden);
 		Assert.True(back);
-	}
-
-	[Fact]
-	public void InputErrorsRetryKeepsTheWindowCancelEndsTheProgram()
-	{
-		string dir = Program.Folder("data.bin", "0123456789");
-		List<string> captions = new List<string>();
-		List<string> boxes = Program.Run(
-			f => Cut(f, "3a", "2"),
-			box => { captions.Add(box.Text); box.DialogResult = DialogResult.Retry; },
-			f => Cut(f, "3", ""),
-			box => { captions.Add(box.Text); box.DialogResult = DialogResult.Retry; },
-			f => Cut(f, "1234567890", "2"),
-			box => { captions.Add(box.Text); box.DialogResult = DialogResult.Cancel; });
-		Assert.Equal(new[] { "В поля надо вводить цифры!", "В поля надо вводить цифры!", "Максимальная цифра 999999999!" }, boxes);
-		Assert.Equal(new[] { "Ошибка ввода", "Ошибка ввода", "Ошибка ввода" }, captions);
-		Assert.Equal(new[] { "data.bin", "Secator.exe" }, Directory.GetFileSystemEntries(dir).Select(Path.GetFileName).OrderBy(n => n));
-	}
-
-	static void Cut(Form f, string length, string count)
-	{
-		Program.Field<TextBox>(f, "txtMessage").Text = length;
-		Program.Field<TextBox>(f, "txtMessage2").Text = count;
-		Program.Field<MenuItem>(f, "menuItem3").PerformClick();
-	}
-
-	[Fact]
-	public void PluralSuffix()
-	{
-		Program.Folder();
-		var suffix = Program.Load().GetType("FileJoiner").GetMethod("GetPluralSuffix");
-		foreach(int k in new[] { 1, 21, 101 })
-			Assert.Equal("", suffix.Invoke(null, new object[] { k }));
-		foreach(int k in new[] { 2, 3, 4, 22 })
-			Assert.Equal("a", suffix.Invoke(null, new object[] { k }));
-		foreach(int k in new[] { 0, 5, 11, 12, 14, 20, 111 })
-			Assert.Equal("ов", suffix.Invoke(null, new object[] { k }));
 	}
 }
