@@ -297,7 +297,6 @@ public class FileJoiner
 		ar = Sorts(ar); // сорт.массива с парс.числами+ провер на повтор файлов 2
 		if(ar == null)
 		{
-			errs();
 			Application.Exit();
 			return;
 		}

@@ -65,6 +65,15 @@ public class JobTests
 	}
 
 	[Fact]
+	public void JoinStopsAtTwoPiecesOfOneNumber()
+	{
+		string dir = Program.Folder("1_a", "ab", "1_b", "cd");
+		Assert.Equal(new[] { "В названиях файлов встречаются одинаковые номера" },
+			Program.Run(Join, box => box.DialogResult = DialogResult.OK));
+		Assert.Equal(new[] { "1_a", "1_b", "Secator.exe" }, Names(dir));
+	}
+
+	[Fact]
 	public void InputErrorsRetryKeepsTheWindowCancelEndsTheProgram()
 	{
 		string dir = Program.Folder("data.bin", "0123456789");

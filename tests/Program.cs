@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
+using Timer = System.Windows.Forms.Timer;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -41,49 +43,47 @@ public static class Program
 	}
 
 	/// <summary>
-	/// Runs Main of the copy in the folder. Each tick of a timer hands the next step the window on top,
-	/// the main form or a message box; a step that opens a box is handed on with BeginInvoke, so that the
-	/// timer ticks again inside the box. Fails unless the program ends by itself after its last step;
-	/// returns the texts of the boxes that the steps were handed.
+	/// Runs Main of the copy in the folder, on a thread of its own. Each tick of a timer hands the next
+	/// step the window on top, the main form or a message box; a step that opens a box is handed on with
+	/// BeginInvoke, so that the timer ticks again inside the box. Fails unless the program ends by itself
+	/// after its last step; returns the texts of the boxes that the steps were handed.
 	/// </summary>
 	public static List<string> Run(params Action<Form>[] steps)
 	{
 		MethodInfo main = Load().GetType("Form1").GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
 		List<string> boxes = new List<string>();
 		Exception fault = null;
-		int next = 0, waited = 0;
-		bool ended = true;
-		Timer timer = new Timer();
-		timer.Interval = 100;
-		timer.Tick += delegate
+		int next = 0;
+		Thread thread = new Thread(delegate()
 		{
-			FormCollection forms = Application.OpenForms;
-			if(forms.Count == 0) return;
-			if(next == steps.Length || fault != null)
+			Timer timer = new Timer();
+			timer.Interval = 100;
+			timer.Tick += delegate
 			{
-				// The program has 3 seconds to end; then it is closed, so that the test fails and ends.
-				if(++waited < 30 && fault == null) return;
-				ended = false;
-				timer.Stop();
-				Application.Exit();
-				return;
-			}
-			Action<Form> step = steps[next++];
-			Form top = forms[forms.Count-1];
-			if(top != forms[0]) boxes.Add(Field<string>(top, "msgbox_text"));
-			forms[0].BeginInvoke((MethodInvoker)delegate
-			{
-				try { step(top); }
-				catch(Exception e) { fault = e; }
-			});
-		};
-		timer.Start();
-		main.Invoke(null, null);
-		timer.Stop();
-		timer.Dispose();
-		if(fault != null) throw new Exception("A step failed", fault);
-		Assert.Equal(steps.Length, next);
+				FormCollection forms = Application.OpenForms;
+				if(forms.Count == 0 || next == steps.Length || fault != null) return;
+				Action<Form> step = steps[next++];
+				Form top = forms[forms.Count-1];
+				if(top != forms[0]) boxes.Add(Field<string>(top, "msgbox_text"));
+				forms[0].BeginInvoke((MethodInvoker)delegate
+				{
+					try { step(top); }
+					catch(Exception e) { fault = e; }
+				});
+			};
+			timer.Start();
+			try { main.Invoke(null, null); }
+			catch(Exception e) { fault = e; }
+			timer.Dispose();
+		});
+		// A program that does not end is left running in the background, so that the test fails and the
+		// others go on.
+		thread.IsBackground = true;
+		thread.Start();
+		bool ended = thread.Join(10000);
+		if(fault != null) throw new Exception("The program or a step failed", fault);
 		Assert.True(ended, "The program did not end");
+		Assert.Equal(steps.Length, next);
 		return boxes;
 	}
 }
