@@ -225,8 +225,9 @@ public class FileSplitter
 			int i1 = 0, j;
 			// The strict < cuts a piece only while more than q1 bytes remain, so the remainder is
 			// never empty. With 10 bytes and q1 = 3, pieces start at 0, 3 and 6, and 1 byte is
-			// left. With q2 = 2 only two pieces are cut, and 4 bytes are left.
-			for(j = 0; j < ins.Length-q1 && i1 < q2;)// цикл разреза файла
+			// left. With q2 = 2 only two pieces are cut, and 4 bytes are left. With q1 = 0 no piece
+			// is cut, and the whole file is the remainder.
+			for(j = 0; q1 > 0 && j < ins.Length-q1 && i1 < q2;)// цикл разреза файла
 			{
 				string path3 = path2+Path.DirectorySeparatorChar+ i1++ + "_" + dec.Name;
 				FileStream fw = File.OpenWrite(path3);

@@ -38,6 +38,10 @@ public class JobTests
 		Assert.Equal("012", File.ReadAllText(Path.Combine(sec, "0_data.bin")));
 		Assert.Equal("345", File.ReadAllText(Path.Combine(sec, "1_data.bin")));
 		Assert.Equal("6789", File.ReadAllText(Path.Combine(sec, "2_data.bin_")));
+		// A length of 0 cuts no piece: the whole file is the remainder.
+		dir = Program.Folder("data.bin", "0123456789");
+		Program.Run(f => Cut(f, "0", "5"), box => box.DialogResult = DialogResult.OK);
+		Assert.Equal(new[] { "0_data.bin_" }, Names(Path.Combine(dir, "Sec_data.bin")));
 	}
 
 	[Fact]
