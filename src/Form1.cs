@@ -310,7 +310,7 @@ public class FileJoiner
 			for(;(l = l + 1) < n1;)
 			{
 				string som = aS[l];
-				if(som.Substring(two, som.IndexOf("_", two) - two) == iv+"")
+				if(pars(som.Substring(two, som.IndexOf("_", two) - two)) == iv)
 					fl[n2++] = som;
 			}
 		}
