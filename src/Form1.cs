@@ -367,6 +367,7 @@ public class FileJoiner
 			return int.Parse(vs);       // вывод числа
 		}
 		catch(FormatException){return -1;}
+		catch(OverflowException){return -1;}
 	}
 	/// <summary>
 	/// Sorts ascending by repeatedly taking the smallest remaining number. Returns null when two
