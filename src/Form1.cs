@@ -93,6 +93,8 @@ public class Form1 : System.Windows.Forms.Form
 			label1.Visible =
 			menuItem2.Enabled = true;
 			pictureBox1.Visible = false;
+			pictureBox1.Image.Dispose();
+			pictureBox1.Dispose();
 		txtMessage.Focus();
 		}
 		else
@@ -155,6 +157,7 @@ public class Form1 : System.Windows.Forms.Form
             new SolidBrush(Color.Black),100,100);
 		gra.DrawString("Secator\n      v. 2.0.0", new Font("Tahoma", 10, FontStyle.Regular),
             new SolidBrush(Color.Black),10,10);
+		gra.Dispose();
 	}
 	/// <summary>
 	/// Returns -1 for empty text or any character other than 0–9, and -9 for more than 9 digits.
