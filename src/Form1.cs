@@ -313,7 +313,7 @@ public class FileJoiner
 			for(;(l = l + 1) < n1;)
 			{
 				string som = aS[l];
-				if(pars(som.Substring(two, som.IndexOf("_", two) - two)) == iv)
+				if(tu[l] == iv)
 					fl[n2++] = som;
 			}
 		}
