@@ -188,8 +188,6 @@ public class Form1 : System.Windows.Forms.Form
 }
 public class FileSplitter
 {
-	private byte [] outs = new byte [1];
-	private int t = 0;
 	public FileSplitter(int i1, int i2)
 	{
 		Split(i1,i2);
@@ -312,9 +310,8 @@ public class FileJoiner
 			l = -1;
 			for(;(l = l + 1) < n1;)
 			{
-				string som = aS[l];
 				if(tu[l] == iv)
-					fl[n2++] = som;
+					fl[n2++] = aS[l];
 			}
 		}
 		k = l = 0;
@@ -417,11 +414,8 @@ public class FileIO
 {
 	public static int lenFile(string path)// длина файла по пути path
 	{
-		string so = path;
-		int k = 0;
 		int po = path.LastIndexOf(Path.DirectorySeparatorChar);
-		int pz = po;
-		return (int)(new DirectoryInfo(so.Substring(k,po))).GetFiles(path.Substring(pz+1))[0].Length;
+		return (int)(new DirectoryInfo(path.Substring(0,po))).GetFiles(path.Substring(po+1))[0].Length;
     }
 	
 	public static byte [] ReadBytes(string path)  // чтение по пути path
