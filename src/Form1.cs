@@ -272,14 +272,14 @@ public class FileJoiner
 		string [] fl = Directory.GetFiles(path,"*"), aS = new string [fl.Length];		// все файлы + файлы склейщики
 		int [] ar = new int [fl.Length];
 		int i, k = -1, l = -1, n1 = 0,
-			iv, two = path.Length+1, j;
+			iv, nameStart = path.Length+1, j;
 		for( ;(k = k+1) < fl.Length ;)// парсим
 		{
 			string s =  fl[k];
 			// The number is the text between the folder separator and the first underscore in the
 			// file name.
-			if((j = s.IndexOf("_", two)) < 0) continue;
-			string sp = s.Substring(two, j-two);
+			if((j = s.IndexOf("_", nameStart)) < 0) continue;
+			string sp = s.Substring(nameStart, j-nameStart);
 			if((i = pars(sp)) < 0) continue;
 			ar[n1] = i;
 			aS[n1++] = s;
@@ -331,7 +331,7 @@ public class FileJoiner
 			Array.Copy(ins, 0, all, k = k + i, i = FileIO.lenFile(fl[l-1]));
 		}
 			//4 конечный файл и его название в сообщении
-		string fs = path +Path.DirectorySeparatorChar+ fl[0].Substring((fl[0]).IndexOf("_", two)+1);
+		string fs = path +Path.DirectorySeparatorChar+ fl[0].Substring((fl[0]).IndexOf("_", nameStart)+1);
 		FileIO.write(fs, all);
 		string sq = GetPluralSuffix(n1);
         MessageBox.Show("Склеен"+((sq == "")?" ":"o ")+n1+" файл"+sq+".");
