@@ -285,10 +285,10 @@ public class FileJoiner
 			aS[n1++] = s;
 		}
 		//вырезка неразрезанных
-		int [] tu = new int [n1];
+		int [] numbers = new int [n1];
 		for(j = 0; j < n1; j++)
-			tu[j] = ar[j];
-		ar = tu;
+			numbers[j] = ar[j];
+		ar = numbers;
 		// Вывод об ошибке
 		if(n1 == 0)
 		{
@@ -310,7 +310,7 @@ public class FileJoiner
 			l = -1;
 			for(;(l = l + 1) < n1;)
 			{
-				if(tu[l] == iv)
+				if(numbers[l] == iv)
 					fl[n2++] = aS[l];
 			}
 		}
