@@ -204,18 +204,18 @@ public class FileSplitter
 			return;
 		}
 		int a = 0;
-		foreach(FileInfo dec in fl)	// обрабатваем файл за файлом
+		foreach(FileInfo file in fl)	// обрабатваем файл за файлом
 		{
 			// The program itself and empty files are skipped; a counts only the files actually
 			// cut.
-			if(dec.Name.EndsWith(".exe") || dec.Length == 0) continue;
+			if(file.Name.EndsWith(".exe") || file.Length == 0) continue;
 			a = a+1;
-			string path = s1+Path.DirectorySeparatorChar+dec.Name;
+			string path = s1+Path.DirectorySeparatorChar+file.Name;
 			FileStream fs = File.OpenRead(path);
-			byte [] ins = new byte[dec.Length];
-			fs.Read(ins, 0, (int)(dec.Length));
+			byte [] ins = new byte[file.Length];
+			fs.Read(ins, 0, (int)(file.Length));
 			fs.Close();	
-			string path2 = s1+Path.DirectorySeparatorChar+"Sec_"+dec.Name;
+			string path2 = s1+Path.DirectorySeparatorChar+"Sec_"+file.Name;
 			// The old folder is removed first so pieces from an earlier, longer cut do not stay
 			// beside the new ones.
 			DirectoryInfo dir2 = new DirectoryInfo(path2);
@@ -230,14 +230,14 @@ public class FileSplitter
 			// is cut, and the whole file is the remainder.
 			for(j = 0; q1 > 0 && j < ins.Length-q1 && i1 < q2;)// цикл разреза файла
 			{
-				string path3 = path2+Path.DirectorySeparatorChar+ i1++ + "_" + dec.Name;
+				string path3 = path2+Path.DirectorySeparatorChar+ i1++ + "_" + file.Name;
 				FileStream fw = File.OpenWrite(path3);
 				fw.Write(ins, j, q1);
 				fw.Close();
 				j += q1;
 			}
 			// запись остатка
-			FileStream fw2 = File.OpenWrite(path2+Path.DirectorySeparatorChar+ i1++ + "_" + dec.Name + "_");
+			FileStream fw2 = File.OpenWrite(path2+Path.DirectorySeparatorChar+ i1++ + "_" + file.Name + "_");
 			fw2.Write(ins, j, ins.Length-j);
 			fw2.Flush();
 			fw2.Close();
